@@ -195,7 +195,7 @@ namespace autoupdate
 					else
 					{
 						this.BeginInvoke(new EventHandler(UpdateUI));//更新当前版本信息
-						this.BeginInvoke(new EventHandler(OnShowMessage), new object[1] { "你计算机上安装的已经是最新版本（" + LocalVerion + "）了,不需要升级。" });
+						this.BeginInvoke(new EventHandler(OnShowMessage), new object[2] { "你计算机上安装的已经是最新版本（" + LocalVerion + "）了,不需要升级。", EventArgs.Empty });
 						return;
 					}
 				}
@@ -203,7 +203,7 @@ namespace autoupdate
 			}
 			else
 			{
-				this.BeginInvoke(new EventHandler(OnShowMessage), new object[1] { "获取更新列表失败，请稍后重试！" });
+				this.BeginInvoke(new EventHandler(OnShowMessage), new object[2] { "获取更新列表失败，请稍后重试！", EventArgs.Empty });
 				return;
 			}
 
@@ -252,9 +252,9 @@ namespace autoupdate
 			try
 			{
 				string basePath = Path.GetFullPath(baseDir);
-				if (!basePath.EndsWith("\\"))
+				if (!basePath.EndsWith(Path.DirectorySeparatorChar.ToString()))
 				{
-					basePath += "\\";
+					basePath += Path.DirectorySeparatorChar;
 				}
 				string fullPath = Path.GetFullPath(baseDir + relativePath.Replace("/", "\\"));
 				return fullPath.StartsWith(basePath, StringComparison.OrdinalIgnoreCase);

@@ -1,0 +1,6 @@
+namespace Taojinbi
+{
+    public class product
+    {
+    }
+}
