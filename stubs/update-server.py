@@ -1,10 +1,9 @@
 #!/usr/bin/env python3
 """Stand-in for the update server (updates.example), which cannot be had here.
 
-A static file server on 127.0.0.1 that serves the folder stubs/updates/ (or the one given
-second). It answers proxy-form requests (GET http://updates.example/soft/... HTTP/1.1) by the
-URL's path, so the updater reaches it through http_proxy and keeps its own URL.
-Usage: update-server.py PORT [FOLDER]; each request is logged on standard error.
+A static file server on 127.0.0.1 that serves the folder stubs/updates/. It answers
+proxy-form requests (GET http://updates.example/soft/... HTTP/1.1) by the URL's path, so the updater reaches it through http_proxy and keeps its own URL.
+Usage: update-server.py PORT; each request is logged on standard error.
 """
 import functools, http.server, os, sys, urllib.parse
 
@@ -15,5 +14,5 @@ class Handler(http.server.SimpleHTTPRequestHandler):
         super().do_GET()
 
 
-folder = sys.argv[2] if len(sys.argv) > 2 else os.path.join(os.path.dirname(os.path.abspath(__file__)), "updates")
+folder = os.path.join(os.path.dirname(os.path.abspath(__file__)), "updates")
 http.server.ThreadingHTTPServer(("127.0.0.1", int(sys.argv[1])), functools.partial(Handler, directory=folder)).serve_forever()
