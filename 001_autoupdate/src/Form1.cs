@@ -67,12 +67,12 @@ namespace autoupdate
 		private int CompareVersions(List<int> v1, List<int> v2)
 		{
 			//前者比后者大返回1
-			//先给短的那个数组拼上一个元素0，以便两个数组左右对应
-			if (v1.Count > v2.Count)
+			//先给短的那个数组补上元素0，以便两个数组左右对应
+			while (v1.Count > v2.Count)
 			{
 				v2.Add(0);
 			}
-			else if (v1.Count < v2.Count)
+			while (v1.Count < v2.Count)
 			{
 				v1.Add(0);
 			}
@@ -213,18 +213,24 @@ namespace autoupdate
 				this.BeginInvoke(new EventHandler(UpdateUI));
 				if (updateFiles != null)
 				{
-					MethodInvoker pb = new MethodInvoker(subPrgBar);
-					this.BeginInvoke(pb);
+					Thread pb = new Thread(subPrgBar);//进度条在自己的线程里等待，不占用界面线程
+					pb.IsBackground = true;
+					pb.Start();
 					updateFilesCount = updateFiles.Count;
 					for (int i = 0; i < updateFilesCount; i++)
 					{
-						DownFile(updateFiles[i]);
+						if (!DownFile(updateFiles[i]))
+						{
+							this.BeginInvoke(new EventHandler(OnShowMessage), new object[2] { "下载更新文件失败，请稍后重试！", EventArgs.Empty });
+							return;
+						}
 					}
 				}
 			}
 			else
 			{
-				Application.Exit();
+				this.BeginInvoke(new MethodInvoker(Application.Exit));
+				return;
 			}
 
 			this.BeginInvoke(new EventHandler(UpdateUI));//更新当前版本信息
@@ -284,7 +290,7 @@ namespace autoupdate
 			catch { }
 		}
 
-		private void DownFile(string fileName)
+		private bool DownFile(string fileName)
 		{
 			try
 			{
@@ -302,11 +308,16 @@ namespace autoupdate
 					File.Delete(filePath);
 				}
 
-				FileStream fs = new FileStream(filePath, FileMode.CreateNew);
-				fs.Write(data, 0, data.Length);
-				fs.Close();
+				using (FileStream fs = new FileStream(filePath, FileMode.CreateNew))
+				{
+					fs.Write(data, 0, data.Length);
+				}
+				return true;
 			}
-			catch { }
+			catch
+			{
+				return false;
+			}
 		}
 
 		private void StartSetup()
@@ -370,14 +381,14 @@ namespace autoupdate
 		{
 			if (prgBar.Value < 100)
 			{
-				prgBar.Value = Math.Min(100, (100 * downedFileSize) / updateFileSizeAll);
+				prgBar.Value = Math.Min(100, (int)((100L * downedFileSize) / updateFileSizeAll));
 				prgBar.Update();
 			}
 		}
 
 		private void subPrgBar()
 		{
-			prgBar.Visible = true;
+			this.BeginInvoke(new MethodInvoker(prgBar.Show));
 			for (int i = 0; i <= 60; i++)
 			{
 				System.Threading.Thread.Sleep(1000);
