@@ -17,7 +17,7 @@ namespace autoupdate
 
 		private string configFile = Application.StartupPath + "\\config.xml";
 
-		private string LocalVerion;
+		private string LocalVersion;
 		private string ServerVersion;
 
 		private int updateFilesCount;
@@ -133,7 +133,7 @@ namespace autoupdate
 		private void StartUpdate() 
 		{
 			updateFileSizeAll = 1;
-			LocalVerion = "1.0.0.0";
+			LocalVersion = "1.0.0.0";
 			bool needToUpdate = false;
 
 			if (File.Exists(configFile))
@@ -143,7 +143,7 @@ namespace autoupdate
 				XmlNode version = doc.SelectSingleNode("/application/version");
 				if (version != null)
 				{
-					LocalVerion = version.InnerText;
+					LocalVersion = version.InnerText;
 				}
 				doc = null;
 			}
@@ -172,7 +172,7 @@ namespace autoupdate
 						updateFileSizeAll = Convert.ToInt32(tb.InnerText);
 					}
 
-					if (CompareVersions(GetVersion(ServerVersion), GetVersion(LocalVerion)) > 0)
+					if (CompareVersions(GetVersion(ServerVersion), GetVersion(LocalVersion)) > 0)
 					{
 						needToUpdate = true;
 						//更新文件列表
@@ -195,7 +195,7 @@ namespace autoupdate
 					else
 					{
 						this.BeginInvoke(new EventHandler(UpdateUI));//更新当前版本信息
-						this.BeginInvoke(new EventHandler(OnShowMessage), new object[2] { "你计算机上安装的已经是最新版本（" + LocalVerion + "）了,不需要升级。", EventArgs.Empty });
+						this.BeginInvoke(new EventHandler(OnShowMessage), new object[2] { "你计算机上安装的已经是最新版本（" + LocalVersion + "）了,不需要升级。", EventArgs.Empty });
 						return;
 					}
 				}
@@ -365,7 +365,7 @@ namespace autoupdate
 
 		private void UpdateUI(object sender, EventArgs e)
 		{
-			lblLocalVer.Text = LocalVerion;
+			lblLocalVer.Text = LocalVersion;
 			lblServerVer.Text = ServerVersion;
 		}
 
