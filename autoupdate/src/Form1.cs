@@ -79,13 +79,11 @@ namespace autoupdate
 
 			for (int i = 0; i < v1.Count; i++)
 			{
-				int item1 = v1[i];
-				int item2 = v2[i];
-				if (item1 < item2)
+				if (v1[i] < v2[i])
 				{
 					return -1;
 				}
-				else if (item1 > item2)
+				else if (v1[i] > v2[i])
 				{
 					return 1;
 				}
@@ -234,8 +232,7 @@ namespace autoupdate
 			}
 
 			this.BeginInvoke(new EventHandler(UpdateUI));//更新当前版本信息
-			MethodInvoker _setup = new MethodInvoker(StartSetup);
-			this.BeginInvoke(_setup);
+			this.BeginInvoke(new MethodInvoker(StartSetup));
 		}
 
 		private string GetUpdateList(string url)
@@ -392,8 +389,7 @@ namespace autoupdate
 			for (int i = 0; i <= 60; i++)
 			{
 				System.Threading.Thread.Sleep(1000);
-				MethodInvoker pb = new MethodInvoker(InvokePrgBar);
-				this.BeginInvoke(pb);
+				this.BeginInvoke(new MethodInvoker(InvokePrgBar));
 				if (downedFileSize >= updateFileSizeAll)
 				{
 					break;
